@@ -38,7 +38,7 @@ public class GameTests
     public void StartOpensOnlyTheStartPageAndBuildsTheLevelButtonsAndTheAlbum()
     {
         Assert.Equal(new[] { "UI_start" }, Pages);
-        Assert.Equal(25, UI.AllLevelBtn.Count);
+        Assert.All(UI.AllLevelBtn, button => Assert.NotNull(button.transform.GetChild(0).GetComponent<Image>().sprite));
         Assert.Equal(Enumerable.Range(2, 24).Select(i => i.ToString()), Children(UI.PhotoParent.transform).Select(entry => entry.name));
     }
 
