@@ -162,8 +162,9 @@ public class GameTests
         Assert.Equal("png_photo/5", SpriteOf("5"));
 
         Send("StopAudio");
-        new GameObject("item").transform.parent = UI.transform;
-        UI.AwardInventoryPanel(new[] { 0, 4, 1 }, UI.transform.GetChild(0).gameObject);
+        var item = new GameObject("item");
+        item.transform.parent = UI.transform;
+        UI.AwardInventoryPanel(new[] { 0, 4, 1 }, item);
         game.Frame();
         Assert.Equal(0, UI.transform.childCount);
         Assert.Contains("UI_award", Pages);
