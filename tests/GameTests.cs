@@ -169,6 +169,14 @@ public class GameTests
         Assert.Equal(0, UI.transform.childCount);
         Assert.Contains("UI_award", Pages);
         Assert.DoesNotContain("Can not play a disabled audio source", Lines);
+
+        var events = new[] { 0, 12, 0 };
+        var letter = new GameObject("letter");
+        letter.transform.parent = UI.transform;
+        UI.AwardInventoryPanel(events, letter);
+        Send("AwardInventoryItem");
+        Assert.False(letter.activeSelf);
+        Assert.Equal(1, events[2]);
     }
 
     [Fact]

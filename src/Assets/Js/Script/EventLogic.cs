@@ -15,5 +15,10 @@ public class EventLogic
         PlayerPrefs.SetInt("PHOTOITEM" + eventArray[1], 1);         //记录为已合成的图鉴
         UIFunctionController.Instance.UpdatePhotoPanel();           //刷新图鉴
         UIFunctionController.Instance.UI_award.SetActive(false);    //关闭奖励页面
+        if (obj != null)
+        {
+            obj.SetActive(false);                                   //隐藏需要消失的对象
+        }
+        eventArray[2] = 1;                                          //记录对象已消失
     }
 }
