@@ -35,7 +35,7 @@ public class UIFunctionController : MonoBehaviour
     public RectTransform LevelContent;      //关卡数面板,层级
     public Image PhotoPage;                 //图鉴页面,页码
     public RectTransform PhotoContent;      //图鉴面板,层级
-    private List<GameObject> UIPatrsList;   //给创建的装载UI预设的GameObject起名用(为了,JumpUI_Panel方法能找到对应的UI界面)
+    private List<GameObject> UIPartsList;   //给创建的装载UI预设的GameObject起名用(为了,JumpUI_Panel方法能找到对应的UI界面)
     public Transform HintParentObj;         //提示的父级
     public GameObject HintTxtItem;          //提示-关卡的提示预设
     public GameObject PhotoHintTxtItem;     //提示-图鉴的提示预设
@@ -53,7 +53,7 @@ public class UIFunctionController : MonoBehaviour
 
     private void Start()
     {
-        UIPatrsList = new List<GameObject>() {  UI_start, UI_level, UI_photo, UI_bigPhoto,
+        UIPartsList = new List<GameObject>() {  UI_start, UI_level, UI_photo, UI_bigPhoto,
                                                 UI_win,   UI_defeat,UI_award,
                                                 UI_menu,  UI_menuMian,UI_isMovieShow,
                                                 UI_hint,  UI_photoHint,UI_aboutUs,UI_jumpURL,UI_ending};
@@ -108,22 +108,22 @@ public class UIFunctionController : MonoBehaviour
     {
         if (UIIndex == -1)                      //传-1,则,关闭所有UI
         {
-            for (int i = 0; i < UIPatrsList.Count; i++)
+            for (int i = 0; i < UIPartsList.Count; i++)
             {
-                UIPatrsList[i].SetActive(false);
+                UIPartsList[i].SetActive(false);
             }
         }
         else
         {
-            for (int i = 0; i < UIPatrsList.Count; i++)
+            for (int i = 0; i < UIPartsList.Count; i++)
             {
                 if (i == UIIndex)
                 {
-                    UIPatrsList[i].SetActive(true);
+                    UIPartsList[i].SetActive(true);
                 }
                 else
                 {
-                    UIPatrsList[i].SetActive(false);
+                    UIPartsList[i].SetActive(false);
                 }
             }
         }
