@@ -168,23 +168,23 @@ public class UIFunctionController : MonoBehaviour
     {
         if (LevelContent.anchoredPosition3D.x >= 0 - 1100)
         {
-            LevelPage.sprite = Resources.Load("page1", typeof(Sprite)) as Sprite; ;
+            LevelPage.sprite = Resources.Load("page1", typeof(Sprite)) as Sprite;
         }
         else if (LevelContent.anchoredPosition3D.x < 0 - 1100 && LevelContent.anchoredPosition3D.x >= 0 - 2100)
         {
-            LevelPage.sprite = Resources.Load("page2", typeof(Sprite)) as Sprite; ;
+            LevelPage.sprite = Resources.Load("page2", typeof(Sprite)) as Sprite;
         }
         else if (LevelContent.anchoredPosition3D.x < 0 - 2100 && LevelContent.anchoredPosition3D.x >= 0 - 3100)
         {
-            LevelPage.sprite = Resources.Load("page3", typeof(Sprite)) as Sprite; ;
+            LevelPage.sprite = Resources.Load("page3", typeof(Sprite)) as Sprite;
         }
         else if (LevelContent.anchoredPosition3D.x < 0 - 3100 && LevelContent.anchoredPosition3D.x >= 0 - 4100)
         {
-            LevelPage.sprite = Resources.Load("page4", typeof(Sprite)) as Sprite; ;
+            LevelPage.sprite = Resources.Load("page4", typeof(Sprite)) as Sprite;
         }
         else
         {
-            LevelPage.sprite = Resources.Load("page5", typeof(Sprite)) as Sprite; ;
+            LevelPage.sprite = Resources.Load("page5", typeof(Sprite)) as Sprite;
         }
     }
 
@@ -195,19 +195,19 @@ public class UIFunctionController : MonoBehaviour
     {
         if (PhotoContent.anchoredPosition3D.x >= 0 - 1070)
         {
-            PhotoPage.sprite = Resources.Load("page1", typeof(Sprite)) as Sprite; ;
+            PhotoPage.sprite = Resources.Load("page1", typeof(Sprite)) as Sprite;
         }
         else if (PhotoContent.anchoredPosition3D.x < 0 - 1070 && PhotoContent.anchoredPosition3D.x >= 0 - 2090)
         {
-            PhotoPage.sprite = Resources.Load("page2", typeof(Sprite)) as Sprite; ;
+            PhotoPage.sprite = Resources.Load("page2", typeof(Sprite)) as Sprite;
         }
         else if (PhotoContent.anchoredPosition3D.x < 0 - 2090 && PhotoContent.anchoredPosition3D.x >= 0 - 3131)
         {
-            PhotoPage.sprite = Resources.Load("page3", typeof(Sprite)) as Sprite; ;
+            PhotoPage.sprite = Resources.Load("page3", typeof(Sprite)) as Sprite;
         }
         else
         {
-            PhotoPage.sprite = Resources.Load("page4", typeof(Sprite)) as Sprite; ;
+            PhotoPage.sprite = Resources.Load("page4", typeof(Sprite)) as Sprite;
         }
 
     }
@@ -275,7 +275,7 @@ public class UIFunctionController : MonoBehaviour
     /// <param name="clickIndex">图片索引</param>
     public void ShowBigPhotoPanel(int clickIndex)
     {
-        UI_bigPhoto.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load("png_photo/" + clickIndex, typeof(Sprite)) as Sprite; ;
+        UI_bigPhoto.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load("png_photo/" + clickIndex, typeof(Sprite)) as Sprite;
         UI_bigPhoto.SetActive(true);
     }
 
@@ -327,7 +327,7 @@ public class UIFunctionController : MonoBehaviour
         {
             if (AllInventoryDataList[i].Index == eventArray[1])                                                         //与物品的WhritingObj一致,即为找到需要的物品
             {
-                AwardPng.sprite = Resources.Load("png_inventory/" + AllInventoryDataList[i].ImageName, typeof(Sprite)) as Sprite; ;         //展示物品
+                AwardPng.sprite = Resources.Load("png_inventory/" + AllInventoryDataList[i].ImageName, typeof(Sprite)) as Sprite;         //展示物品
             }
         }
         UI_award.SetActive(true);
