@@ -166,19 +166,19 @@ public class UIFunctionController : MonoBehaviour
     /// </summary>
     public void UpdateLevelPagePng()
     {
-        if (LevelContent.anchoredPosition3D.x >= 0 - 1100)
+        if (LevelContent.anchoredPosition3D.x >= -1100)
         {
             LevelPage.sprite = Resources.Load("page1", typeof(Sprite)) as Sprite;
         }
-        else if (LevelContent.anchoredPosition3D.x < 0 - 1100 && LevelContent.anchoredPosition3D.x >= 0 - 2100)
+        else if (LevelContent.anchoredPosition3D.x < -1100 && LevelContent.anchoredPosition3D.x >= -2100)
         {
             LevelPage.sprite = Resources.Load("page2", typeof(Sprite)) as Sprite;
         }
-        else if (LevelContent.anchoredPosition3D.x < 0 - 2100 && LevelContent.anchoredPosition3D.x >= 0 - 3100)
+        else if (LevelContent.anchoredPosition3D.x < -2100 && LevelContent.anchoredPosition3D.x >= -3100)
         {
             LevelPage.sprite = Resources.Load("page3", typeof(Sprite)) as Sprite;
         }
-        else if (LevelContent.anchoredPosition3D.x < 0 - 3100 && LevelContent.anchoredPosition3D.x >= 0 - 4100)
+        else if (LevelContent.anchoredPosition3D.x < -3100 && LevelContent.anchoredPosition3D.x >= -4100)
         {
             LevelPage.sprite = Resources.Load("page4", typeof(Sprite)) as Sprite;
         }
@@ -193,15 +193,15 @@ public class UIFunctionController : MonoBehaviour
     /// </summary>
     public void UpdatePhotoPagePng()
     {
-        if (PhotoContent.anchoredPosition3D.x >= 0 - 1070)
+        if (PhotoContent.anchoredPosition3D.x >= -1070)
         {
             PhotoPage.sprite = Resources.Load("page1", typeof(Sprite)) as Sprite;
         }
-        else if (PhotoContent.anchoredPosition3D.x < 0 - 1070 && PhotoContent.anchoredPosition3D.x >= 0 - 2090)
+        else if (PhotoContent.anchoredPosition3D.x < -1070 && PhotoContent.anchoredPosition3D.x >= -2090)
         {
             PhotoPage.sprite = Resources.Load("page2", typeof(Sprite)) as Sprite;
         }
-        else if (PhotoContent.anchoredPosition3D.x < 0 - 2090 && PhotoContent.anchoredPosition3D.x >= 0 - 3131)
+        else if (PhotoContent.anchoredPosition3D.x < -2090 && PhotoContent.anchoredPosition3D.x >= -3131)
         {
             PhotoPage.sprite = Resources.Load("page3", typeof(Sprite)) as Sprite;
         }
